@@ -75,7 +75,7 @@ public class Attack : MonoBehaviour
 				monster.damage * bm.GetDamageBoost(), monster.projectileSpeed, monster.projectileType, 
 				monster.projectileColor);
 			
-			if(monster.projectileType == ProjectileType.Straight)
+			if(monster.projectileType == ProjectileType.Linear)
             {
 				am.Play(AudioClips.clip.Shoot1);
             }
