@@ -90,7 +90,6 @@ public class MonsterManager : MonoBehaviour
     /// </summary>
     public void SpawnMob(int level, Vector3 pos)
     {
-        level = Mathf.Clamp(level, 0, monsterTypes.Length - 1);
         MonsterType type = monsterTypes[level];
 
         GameObject mob = pool.RequestGameObject("mob" + type.id);

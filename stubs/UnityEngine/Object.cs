@@ -141,13 +141,15 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            if (!includeInactive && !activeInHierarchy)
-                return default;
+            // The object's own component is found even while it is inactive (Boss reads an inactive
+            // model's renderer before showing it); its children only while active.
             T found = GetComponent<T>();
             if (found != null)
                 return found;
             foreach (Transform child in transform.children)
             {
+                if (!includeInactive && !child.gameObject.activeInHierarchy)
+                    continue;
                 found = child.gameObject.GetComponentInChildren<T>(includeInactive);
                 if (found != null)
                     return found;
