@@ -123,6 +123,8 @@ public static class Commands
     static void Click(GameObject go)
     {
         var handlers = go.GetComponents<IPointerClickHandler>();
+        if (!go.activeInHierarchy)
+            throw new ArgumentException(go.name + " is hidden");
         if (handlers.Length == 0)
             throw new ArgumentException(go.name + " takes no click");
         EventSystem.pointerOverUI = true;

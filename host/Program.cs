@@ -2,7 +2,6 @@
 // splash until "main" is loaded, then reads one command a line (see README.md) until quit.
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -15,7 +14,6 @@ public static class Program
         string save = Array.Find(args, a => !a.StartsWith("--")) ?? "save";
         Directory.CreateDirectory(save);
         Application.persistentDataPath = Path.GetFullPath(save);
-        Application.version = Assembly.GetExecutingAssembly().GetName().Version.ToString(3);
 
         Start();
         string line;
@@ -30,6 +28,8 @@ public static class Program
     /// it changes.</summary>
     public static void Start()
     {
+        Application.isQuitting = false;
+        Application.version = typeof(Program).Assembly.GetName().Version.ToString(3);
         Scenes.Register();
         SceneManager.LoadScene("splash");
         string shown = null;

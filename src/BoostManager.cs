@@ -54,8 +54,8 @@ public class BoostManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Spreads dmg evenly over time and reduces the remaining boost by the elapsed time, floored at
-    /// zero.
+    /// Spreads dmg evenly over time, multiplies the part that falls within the remaining boost, and
+    /// reduces the remaining boost by the elapsed time, floored at zero.
     /// </summary>
     public double GetOfflineDamageBoost(double dmg, double time)
     {
@@ -67,15 +67,14 @@ public class BoostManager : MonoBehaviour
         {
             double normalTime = time - damageBoostTime;
             boostedTime = damageBoostTime;
-            // Both terms use the same dps, so this equals dmg: e.g. dmg 100, time 10, boost 4
-            // gives 10*4 + 10*6 = 100.
-            boost = dps * boostedTime + dps * normalTime;
+            // e.g. dmg 100, time 10, boost 4 gives 10*4*2 + 10*6 = 140.
+            boost = dps * boostedTime * damageMultiplier + dps * normalTime;
             damageBoostTime = 0;
         }
         else //time elapsed is less than damage boost duration so boost elapsed time and reduce remaining boost time
         {
             boostedTime = time;            
-            boost = dps * boostedTime;
+            boost = dps * boostedTime * damageMultiplier;
             // Elapsed time is shorter than the boost, so some boost time is left for after the
             // offline catch-up.
             damageBoostTime -= (float)time;            

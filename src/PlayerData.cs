@@ -151,12 +151,11 @@ public class PlayerData : MonoBehaviour
     }
 
     /// <summary>
-    /// Records a new best only when the level is not lower and the stage is strictly higher, so a
-    /// higher level with a lower stage is not recorded.
+    /// Records a new best when the level is higher, or the level is the same and the stage higher.
     /// </summary>
     public void LevelRecord(int level, int stage)
     {
-        if (level >= highestLevel[0] && stage > highestLevel[1])
+        if (level > highestLevel[0] || (level == highestLevel[0] && stage > highestLevel[1]))
         {
             highestLevel[0] = level;
             highestLevel[1] = stage;
