@@ -33,8 +33,11 @@ public static class Commands
         {
             Execute(a);
         }
-        catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is TargetInvocationException)
+        catch (Exception e)
         {
+            // A mistyped command is the player's; anything else the game threw is logged, as Unity does.
+            if (!(e is ArgumentException || e is FormatException || e is IndexOutOfRangeException))
+                Engine.errors.Add(e is TargetInvocationException ? e.InnerException : e);
             Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
         }
         return !Application.isQuitting;

@@ -137,7 +137,7 @@ public class MonsterManager : MonoBehaviour
                 continue;
 
             Monster monster = child.GetComponent<Monster>();
-            if (monster != null && monster.monsterType != null)
+            if (monster != null)
                 dps += monster.monsterType.damage * monster.monsterType.AttackSpeed;
         }
 
@@ -158,7 +158,7 @@ public class MonsterManager : MonoBehaviour
         // Both monsters report the same collision; the second call finds them already dissolved.
         if (!_a.gameObject.activeSelf || !_b.gameObject.activeSelf)
             return;
-        if (_a.monsterType == null || _b.monsterType == null || _a.monsterType.id != _b.monsterType.id)
+        if (_a.monsterType.id != _b.monsterType.id)
             return;
         if (_a.monsterType.id >= monsterTypes.Length)
             return;
@@ -198,7 +198,7 @@ public class MonsterManager : MonoBehaviour
                 continue;
 
             Monster monster = child.GetComponent<Monster>();
-            if (monster == null || monster.monsterType == null)
+            if (monster == null)
                 continue;
 
             SavedMob mob = new SavedMob();

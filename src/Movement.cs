@@ -45,8 +45,7 @@ public class Movement : MonoBehaviour
         state = _state;
         stateTime = Time.time;
 
-        if (anim != null)
-            anim.SetInteger("State", (int)_state);
+        anim.SetInteger("State", (int)_state);
     }
 
     void Update()

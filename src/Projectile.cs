@@ -36,7 +36,7 @@ public class Projectile : MonoBehaviour
         travelled = 0;
         transform.position = start;
 
-        if (type == ProjectileType.LineRenderer || distance <= 0)
+        if (type == ProjectileType.LineRenderer)
         {
             Hit();
             return;
