@@ -28,7 +28,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         /// <summary>Parameters as last set; a trigger is recorded as "set".</summary>
-        public Dictionary<string, object> parameters = new Dictionary<string, object>();
+        [System.NonSerialized] public Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         public void SetTrigger(string name) => parameters[name] = "set";
         public void SetBool(string name, bool value) => parameters[name] = value;
