@@ -16,13 +16,11 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public float volume = 1f;
-        public AudioClip clip;
 
         /// <summary>The last clip played, for the start's show.</summary>
         public AudioClip lastPlayed;
 
         public void PlayOneShot(AudioClip clip) => lastPlayed = clip;
-        public void Play() => lastPlayed = clip;
     }
 
     public class Animator : Behaviour
@@ -33,8 +31,6 @@ namespace UnityEngine
         public void SetTrigger(string name) => parameters[name] = "set";
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetInteger(string name, int value) => parameters[name] = value;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
     }
 
     public class Animation : Behaviour
@@ -50,16 +46,9 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying;
         public int timesPlayed;
 
-        public void Play()
-        {
-            isPlaying = true;
-            timesPlayed++;
-        }
-
-        public void Stop() => isPlaying = false;
+        public void Play() => timesPlayed++;
     }
 
     public class Shader : Object
@@ -101,8 +90,6 @@ namespace UnityEngine
         }
 
         public void SetFloat(int nameID, float value) => floats[nameID] = value;
-        public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
-        public float GetFloat(int nameID) => floats.TryGetValue(nameID, out float v) ? v : 0f;
 
         /// <summary>The floats set, by property name.</summary>
         public IEnumerable<KeyValuePair<string, float>> Floats => floats.Select(f => new KeyValuePair<string, float>(Shader.NameOf(f.Key), f.Value));

@@ -81,10 +81,6 @@ namespace UnityEngine
             else
                 obj.destroyed = true;
         }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
     }
 
     public sealed class GameObject : Object
@@ -115,7 +111,6 @@ namespace UnityEngine
 
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string _tag) => tag == _tag;
 
         public void SetActive(bool value)
         {
@@ -157,15 +152,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            foreach (GameObject go in Engine.Tree(this))
-                if (includeInactive || go.activeInHierarchy)
-                    list.AddRange(go.GetComponents<T>());
-            return list.ToArray();
-        }
-
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
@@ -200,9 +186,6 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag) =>
             Engine.objects.FirstOrDefault(go => !go.destroyed && go.activeInHierarchy && go.tag == tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Engine.objects.Where(go => !go.destroyed && go.activeInHierarchy && go.tag == tag).ToArray();
     }
 
     public class Component : Object
@@ -217,9 +200,7 @@ namespace UnityEngine
         public T GetComponent<T>() => owner.GetComponent<T>();
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
-        public bool CompareTag(string _tag) => owner.tag == _tag;
     }
 
     public class Behaviour : Component
@@ -252,11 +233,6 @@ namespace UnityEngine
             if (routine != null)
                 routine.done = true;
         }
-
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
-
-        public void Invoke(string methodName, float time) =>
-            StartCoroutine(Engine.InvokeLater(this, methodName, time));
     }
 
     public class Transform : Component, IEnumerable
@@ -276,9 +252,7 @@ namespace UnityEngine
             set => localPosition = parent == null ? value : value - parent.position;
         }
 
-        public Quaternion localRotation { get => rotation; set => rotation = value; }
         public Transform parent { get => parentTransform; set => SetParent(value); }
-        public Transform root => parent == null ? this : parent.root;
         public int childCount => children.Count;
 
         public Transform GetChild(int index) => children[index];
@@ -309,8 +283,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public int GetSiblingIndex() => parent == null ? 0 : parent.children.IndexOf(this);
 
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
