@@ -35,10 +35,11 @@ public static class Commands
         }
         catch (Exception e)
         {
+            Exception cause = e is TargetInvocationException ? e.InnerException : e;
             // A mistyped command is the player's; anything else the game threw is logged, as Unity does.
             if (!(e is ArgumentException || e is FormatException || e is IndexOutOfRangeException))
-                Engine.errors.Add(e is TargetInvocationException ? e.InnerException : e);
-            Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
+                Engine.errors.Add(cause);
+            Console.WriteLine("error: " + cause.Message);
         }
         return !Application.isQuitting;
     }

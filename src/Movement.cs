@@ -9,7 +9,7 @@ public class Movement : MonoBehaviour
     public enum MovementState { Idle, Walk, Attack }
 
     Animator anim;
-    Transform ground;
+    SpawnManager sm;
 
     public bool isDragged;
 
@@ -27,7 +27,7 @@ public class Movement : MonoBehaviour
     void Awake()
     {
         anim = GetComponentInChildren<Animator>();
-        ground = GameObject.Find("Level/GroundMid").transform;
+        sm = GameObject.Find("Managers").GetComponent<SpawnManager>();
     }
 
     public void Setup(float _speed)
@@ -63,7 +63,8 @@ public class Movement : MonoBehaviour
             case MovementState.Idle:
                 if (Time.time - stateTime >= idleTime)
                 {
-                    target = GetRandomPosition();
+                    // A walk target anywhere a coin or crate could appear.
+                    target = sm.GetSpawnPosition();
                     SetMovementState(MovementState.Walk);
                 }
                 break;
@@ -74,18 +75,5 @@ public class Movement : MonoBehaviour
                     SetMovementState(MovementState.Idle);
                 break;
         }
-    }
-
-    /// <summary>
-    /// Same area as SpawnManager.GetSpawnPosition: half a unit inside the ground, whose y scale maps
-    /// to world z.
-    /// </summary>
-    Vector3 GetRandomPosition()
-    {
-        Vector3 scale = ground.localScale;
-        float maxX = (scale.x - 1f) / 2;
-        float maxZ = (scale.y - 1f) / 2;
-
-        return new Vector3(Random.Range(-maxX, maxX), 0, Random.Range(-maxZ, maxZ));
     }
 }

@@ -45,7 +45,7 @@ public class SpawnManager : MonoBehaviour{
         SpawnCoin();
     }
 
-    Vector3 GetSpawnPosition(){
+    public Vector3 GetSpawnPosition(){
         Vector3 scale = ground.localScale;
         // Keeps a half-unit margin inside the ground: a scale of 11 gives positions from -5 to 5.
         // The ground's y scale maps to world z.
