@@ -192,7 +192,7 @@ public static class Commands
         switch (c)
         {
             case Text t: return " text \"" + t.text + "\"" + (t.color == Color.white ? "" : " " + t.color) + off;
-            case Image i: return " image fill " + i.fillAmount.ToString("0.00", inv) + " " + i.color + off;
+            case Image i: return " image" + (i.sprite != null ? " " + i.sprite.name : "") + " fill " + i.fillAmount.ToString("0.00", inv) + " " + i.color + off;
             case Button bt: return bt.interactable ? " button" : " button (not interactable)";
             case Slider s: return " slider " + s.value.ToString("0.00", inv);
             case AudioSource au: return " audio volume " + au.volume.ToString("0.00", inv) + " last " + (au.lastPlayed?.name ?? "none") + off;

@@ -14,6 +14,7 @@ public class MonsterManager : MonoBehaviour
     Quest quest;
     Achievements achievements;
     PlayerData pd;
+    SelectUnit su;
 
     Transform mobParent;
 
@@ -36,6 +37,7 @@ public class MonsterManager : MonoBehaviour
         quest = GetComponent<Quest>();
         achievements = GetComponent<Achievements>();
         pd = GameObject.Find("Player").GetComponent<PlayerData>();
+        su = GameObject.Find("Player").GetComponent<SelectUnit>();
         mobParent = GameObject.Find("Mobs").transform;
 
         AddMonsterTypes();
@@ -171,6 +173,10 @@ public class MonsterManager : MonoBehaviour
         Vector3 place = aDragged ? _b.transform.position : _a.transform.position;
         // ids start at 1, so the id is also the index of the next level.
         int nextLevel = _a.monsterType.id;
+
+        // A selected monster that merges away takes its ring and tooltip with it.
+        if (su.target == _a.transform || su.target == _b.transform)
+            su.CloseTooltip();
 
         _a.Disolve(false);
         _b.Disolve(false);

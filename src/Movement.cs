@@ -20,9 +20,11 @@ public class Movement : MonoBehaviour
     Vector3 target;
 
     /// <summary>
-    /// Attack ends this long after the last SetMovementState(Attack) call.
+    /// The attack pose ends this long after the last SetMovementState(Attack) call; with Attack's
+    /// 0.3 s wind-up, even the fastest attacker (1.3 shots a second) walks between shots.
     /// </summary>
-    float attackHold = 0.5f;
+    float attackHold = 0.2f;
+    float attackTime = float.MinValue;
 
     void Awake()
     {
@@ -38,6 +40,14 @@ public class Movement : MonoBehaviour
 
     public void SetMovementState(MovementState _state)
     {
+        // The attack pose interrupts the idle wait or the walk without restarting it.
+        if (_state == MovementState.Attack)
+        {
+            attackTime = Time.time;
+            anim.SetInteger("State", (int)_state);
+            return;
+        }
+
         // Each idle period gets its own random wait.
         if (_state == MovementState.Idle)
             idleTime = Random.Range(1f, 3f);
@@ -50,16 +60,12 @@ public class Movement : MonoBehaviour
 
     void Update()
     {
-        if (isDragged)
+        if (isDragged || Time.time - attackTime < attackHold)
             return;
 
+        anim.SetInteger("State", (int)state);
         switch (state)
         {
-            case MovementState.Attack:
-                if (Time.time - stateTime >= attackHold)
-                    SetMovementState(MovementState.Idle);
-                break;
-
             case MovementState.Idle:
                 if (Time.time - stateTime >= idleTime)
                 {

@@ -44,11 +44,14 @@ public class OfflineProduction : MonoBehaviour
 
         OfflineData data = IO.Load<OfflineData>("offline_data.bin");
         // Capped at the player's offline time; a clock set back gives nothing.
-        seconds = Mathf.Min((float)(DateTime.Now - data.quitTime_data).TotalSeconds, pd.offlineTime);
+        float away = (float)(DateTime.Now - data.quitTime_data).TotalSeconds;
+        seconds = Mathf.Min(away, pd.offlineTime);
         if (seconds <= 0)
             yield break;
 
         double damage = bm.GetOfflineDamageBoost(mm.dps * seconds * pd.offlineEffectiveness, seconds);
+        // The boost runs out over the whole time away, past the cap that stops production.
+        bm.GetOfflineDamageBoost(0, away - seconds);
         if (damage > 0)
         {
             startGold = Currency.gold;

@@ -89,6 +89,7 @@ public class PlayerData : MonoBehaviour
         autoMerge = false;
         holdToClick = false;
         mm.maxMobs = 10;
+        mm.mobSlots = 0;
 
         offlineTime = 14400; //four hours
         offlineEffectiveness = 0.4f; //40%
@@ -182,7 +183,7 @@ public class PlayerData : MonoBehaviour
             + "\nCrate Timer: " + crateTimer
             + "\nAuto Merg: " + autoMerge
             + "\nHold to Click: " + holdToClick
-            + "\nMonster slots: " + mm.maxMobs
+            + "\nMonster slots: " + (mm.maxMobs + mm.mobSlots)
             + "\nOffline Time: " + offlineTime / 3600 + " hours "
             + "\nOffline Effectiveness: " + offlineEffectiveness * 100 + "%"
             + "\n\n<b><color=red>Life Time</color></b>"

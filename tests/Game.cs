@@ -62,8 +62,8 @@ public abstract class Game : IDisposable
     protected static string Shop(int row) => "Canvas/UI/ShopPanel/Content/ShopItem(Clone)[" + row + "]";
     protected static string Upgrade(int row) => "Canvas/UI/UpgradePanel/Content/ShopItem(Clone)[" + row + "]";
 
-    /// <summary>Opens a menu panel, as its tab button does.</summary>
-    protected void Open(string panel) => Run("call Canvas/UI/" + panel + " GameObject.SetActive true");
+    /// <summary>Opens a panel with its menu entry, which closes the one open.</summary>
+    protected void Open(string entry) => Run("click Canvas/UI/Menu/" + entry);
     protected static string LastSound => Get<AudioSource>("Managers/Effects").lastPlayed?.name;
     protected static void Gold(float amount) => Currency.AddGold(amount, false);
 

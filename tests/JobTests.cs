@@ -13,6 +13,8 @@ public class JobTests : Game
     {
         Assert.Contains("splash: 100%", Output);
         Assert.Contains("scene: main", Output);
+        Run("scene splash");
+        Assert.Equal(0, Get<Image>("Canvas/Splash/LoadBar").fillAmount);
     }
 
     [Fact]
@@ -28,15 +30,17 @@ public class JobTests : Game
 
         Run("hold StageBoss 1");
         Assert.Equal(48, Boss.curHealth);
-        Player.holdToClick = true;
-        Run("hold StageBoss 1");
+        Open("Upgrades");
+        Gold(5000);
+        Run("click " + Upgrade(4), "hold StageBoss 1");
         Assert.Equal(45, Boss.curHealth);
     }
 
     [Fact]
     public void BossDies_PaysGoldAndMovesToTheNextStage()
     {
-        Boss.TakeDamage(Boss.curHealth, false, true);
+        for (int i = 0; i < 50; i++)
+            Run("tap StageBoss");
         Assert.Equal(10, Currency.gold);
         Assert.Equal("+10", Text("Canvas/UI/Utility/CoinParent/FloatingCoinTextBoss"));
         Assert.Equal("Level: 1 : 2", Text("Canvas/UI/Boss/Stage/LevelText"));
@@ -48,7 +52,7 @@ public class JobTests : Game
     [Fact]
     public void MonsterShop_BuysWhenGoldCoversThePriceUntilTheFieldIsFull()
     {
-        Open("ShopPanel");
+        Open("Shop");
         Run("click " + Shop(1));
         Assert.Empty(Field());
         Gold(100);
@@ -67,7 +71,7 @@ public class JobTests : Game
     [Fact]
     public void Monsters_ShootTheBoss()
     {
-        Open("ShopPanel");
+        Open("Shop");
         Gold(25);
         Run("click " + Shop(1));
         Until(() => Find("Pools/Projectile01").transform.childCount > 0, 7);
@@ -79,11 +83,14 @@ public class JobTests : Game
     [Fact]
     public void Monsters_WalkTheFieldAndCanBeDragged()
     {
-        Open("ShopPanel");
+        Open("Shop");
         Gold(25);
-        Run("click " + Shop(1), "wait 6");
+        Run("click " + Shop(1));
+        Until(() => Find("Pools/Projectile01").transform.childCount > 0, 7);
+        Vector3 shotFrom = Find("Mobs/mob1").transform.position;
+        Run("wait 6");
         Vector3 pos = Find("Mobs/mob1").transform.position;
-        Assert.NotEqual(Vector3.zero, pos);
+        Assert.NotEqual(shotFrom, pos);
         Assert.InRange(pos.x, -5, 5);
         Assert.InRange(pos.z, -3, 3);
 
@@ -95,12 +102,14 @@ public class JobTests : Game
     [Fact]
     public void Merge_TwoDraggedTogetherBecomeOneOfTheNextLevel()
     {
-        Open("ShopPanel");
+        Open("Shop");
         Gold(100);
         Run("click " + Shop(1), "click " + Shop(1), "drag Mobs/mob1 3 1");
         Assert.Equal(new[] { "mob1", "mob1" }, Field());
-        Run("drag Mobs/mob1[" + (Find("Mobs/mob1").transform.position == Vector3.zero ? 1 : 2) + "] 3 1");
+        int still = Find("Mobs/mob1").transform.position == Vector3.zero ? 1 : 2;
+        Run("tap Mobs/mob1[" + (3 - still) + "]", "drag Mobs/mob1[" + still + "] 3 1");
         Assert.Equal(new[] { "mob2" }, Field());
+        Assert.False(Find("Canvas/UI/Tooltip").activeSelf);
         Assert.Equal("Merge", LastSound);
         Assert.Equal("1 / 10", Text("Canvas/UI/AchievementPanel/Content/Achievement(Clone)[7]/Progress"));
     }
@@ -108,7 +117,7 @@ public class JobTests : Game
     [Fact]
     public void TapMonster_ShowsRingAndTooltipAndSellsIt()
     {
-        Open("ShopPanel");
+        Open("Shop");
         Gold(25);
         Run("click " + Shop(1), "tap Mobs/mob1");
         Assert.True(Find("Ring").activeSelf);
@@ -116,7 +125,10 @@ public class JobTests : Game
         Run("tap 4 -2");
         Assert.False(Find("Canvas/UI/Tooltip").activeSelf);
 
-        Run("tap Mobs/mob1", "call Player SelectUnit.SellMob");
+        Run("tap Mobs/mob1", "click Canvas/UI/Tooltip/CloseButton");
+        Assert.False(Find("Ring").activeSelf);
+
+        Run("tap Mobs/mob1", "click Canvas/UI/Tooltip/SellButton");
         Assert.Empty(Field());
         Assert.Equal(25, Currency.gold);
     }
@@ -124,7 +136,7 @@ public class JobTests : Game
     [Fact]
     public void Upgrades_EachTakesEffect()
     {
-        Open("UpgradePanel");
+        Open("Upgrades");
         Gold(1e7f);
         Run("click " + Upgrade(6));
         Assert.Equal("<color=red>Locked</color>", Text(Upgrade(6) + "/Quantity"));
@@ -149,7 +161,7 @@ public class JobTests : Game
     [Fact]
     public void Crates_SpawnOnceUnlockedAndOpenIntoAMonster()
     {
-        Open("UpgradePanel");
+        Open("Upgrades");
         Gold(2500);
         Run("click " + Upgrade(5), "wait 61");
         Assert.Equal(new[] { "Crate" }, Field());
@@ -202,12 +214,12 @@ public class JobTests : Game
     [Fact]
     public void DailyReward_OneClaimADay()
     {
-        Open("DailyRewardPanel");
+        Open("Daily");
         Assert.True(Find("Canvas/UI/Menu/Daily/Notification").activeSelf);
         Run("click Canvas/UI/DailyRewardPanel/ClaimButton");
         Assert.Equal(new[] { "mob1" }, Field());
         Assert.True(Find("Canvas/UI/DailyRewardPanel/Rewards/DailyReward(Clone)/Checkmark").activeSelf);
-        Run("call Managers DailyReward.ToggleDailyReward true");
+        Open("Daily");
         Assert.StartsWith("Next Reward: 2", Text("Canvas/UI/DailyRewardPanel/Timer"));
 
         Run("quit");
@@ -219,15 +231,20 @@ public class JobTests : Game
     public void Prestige_AndHardReset_BehindAConfirmation()
     {
         Player.totalDamage = 1e6f;
-        Gold(500);
-        Run("call Managers PrestigeManager.ConfirmPrestige");
+        Gold(20500);
+        Open("Upgrades");
+        Run("click " + Upgrade(9));
+        Open("Prestige");
+        Run("click Canvas/UI/PrestigePanel/PrestigeButton");
         Assert.Equal("Do you really want to prestige?", Text("Canvas/UI/Confirms/Info"));
         Run("click Canvas/UI/Confirms/Accept");
         Assert.Equal(10, Player.power);
         Assert.Equal(0, Currency.gold);
         Assert.Equal("Level: 1 : 1", Text("Canvas/UI/Boss/Stage/LevelText"));
+        Assert.Equal(0, Manager<MonsterManager>().mobSlots);
 
-        Run("call Managers PrestigeManager.ConfirmHardReset", "click Canvas/UI/Confirms/Accept");
+        Open("Prestige");
+        Run("click Canvas/UI/PrestigePanel/HardResetButton", "click Canvas/UI/Confirms/Accept");
         Assert.Equal(0, Player.power);
         Assert.Empty(Directory.GetFiles(save));
     }
@@ -235,10 +252,10 @@ public class JobTests : Game
     [Fact]
     public void AdBoost_DoublesDamageForAnHourStacksAndIsKept()
     {
-        Run("call Managers AdManager.WatchAd Boost", "click Canvas/UI/Confirms/Accept", "wait 1");
+        Run("click Canvas/UI/Menu/Boost", "click Canvas/UI/Confirms/Accept", "wait 1");
         Assert.Equal(2, Manager<BoostManager>().GetDamageBoost());
         Assert.StartsWith("00:59:5", Text("Canvas/UI/Header/BoostTime"));
-        Run("call Managers AdManager.WatchAd Boost", "click Canvas/UI/Confirms/Accept", "quit");
+        Run("click Canvas/UI/Menu/Boost", "click Canvas/UI/Confirms/Accept", "quit");
         Restart();
         Run("wait 1");
         Assert.StartsWith("01:59:5", Text("Canvas/UI/Header/BoostTime"));
@@ -247,7 +264,7 @@ public class JobTests : Game
     [Fact]
     public void OfflineProduction_PaysForTheTimeAwayAndTheAdDoublesIt()
     {
-        Open("ShopPanel");
+        Open("Shop");
         Gold(100);
         Run("click " + Shop(1), "click " + Shop(1), "quit");
         IO.Save(new OfflineData { quitTime_data = DateTime.Now.AddHours(-1) }, "offline_data.bin");
@@ -260,7 +277,7 @@ public class JobTests : Game
         Assert.True(Boss.curLevel > 1);
 
         float gold = Currency.gold;
-        Run("call Managers AdManager.WatchAd Gold", "click Canvas/UI/Confirms/Accept");
+        Run("click Canvas/UI/OfflinePanel/AdButton", "click Canvas/UI/Confirms/Accept");
         Assert.False(Find("Canvas/UI/OfflinePanel").activeSelf);
         Assert.Equal(gold + earned, Currency.gold);
     }
@@ -270,11 +287,15 @@ public class JobTests : Game
     {
         Run("slide Canvas/UI/SettingsPanel/MusicSlider 0");
         Assert.False(Get<AudioSource>("Managers/Music").enabled);
-        Assert.True(Get<Image>("Canvas/UI/SettingsPanel/MusicMuted").enabled);
+        Assert.True(Get<Image>("Canvas/UI/SettingsPanel/MuteMusic/Checkmark").enabled);
         Run("slide Canvas/UI/SettingsPanel/MusicSlider 0.4");
         Assert.True(Get<AudioSource>("Managers/Music").enabled);
 
-        Run("call Managers Settings.ToggleBatterySave true", "call Managers Settings.ToggleScreenSleep true");
+        Open("Settings");
+        Run("click Canvas/UI/SettingsPanel/MuteMusic", "click Canvas/UI/SettingsPanel/MuteEffects");
+        Assert.False(Get<AudioSource>("Managers/Music").enabled);
+        Assert.False(Get<AudioSource>("Managers/Effects").enabled);
+        Run("click Canvas/UI/SettingsPanel/BatterySave", "click Canvas/UI/SettingsPanel/ScreenSleep");
         Assert.Equal(60, Application.targetFrameRate);
         Assert.Equal(SleepTimeout.SystemSetting, Screen.sleepTimeout);
         Assert.Equal("OFF", Text("Canvas/UI/SettingsPanel/ScreenSleepText"));
@@ -282,14 +303,16 @@ public class JobTests : Game
         Run("slide Canvas/UI/SettingsPanel/BurnInSlider 0.3");
         Assert.True(Get<Image>("Canvas/BurnInOverlay").enabled);
         Assert.Equal(0.3f, Get<Image>("Canvas/BurnInOverlay").color.a, 3);
+        Run("click Canvas/UI/SettingsPanel/BurnIn");
+        Assert.False(Get<Image>("Canvas/BurnInOverlay").enabled);
 
-        Run("call Managers Settings.ChangeGraphicsLevel 1");
+        Run("click Canvas/UI/SettingsPanel/GraphicsUp");
         Assert.Equal("Ultra", Text("Canvas/UI/SettingsPanel/GraphicsText"));
-        Run("call Managers Settings.ChangeGraphicsLevel -9");
-        Assert.Equal("Very Low", Text("Canvas/UI/SettingsPanel/GraphicsText"));
-        Assert.Equal(0, QualitySettings.GetQualityLevel());
+        Run("click Canvas/UI/SettingsPanel/GraphicsDown");
+        Assert.Equal("Very High", Text("Canvas/UI/SettingsPanel/GraphicsText"));
+        Assert.Equal(4, QualitySettings.GetQualityLevel());
 
-        Assert.Contains("Opened URL: https://example.org", Run("call Managers Settings.OpenUrl https://example.org"));
+        Assert.Contains("Opened URL: " + Scenes.Website, Run("click Canvas/UI/SettingsPanel/Website"));
         Run("key Escape");
         Assert.Equal("Do you really want to quit the game?", Text("Canvas/UI/Confirms/Info"));
         Run("click Canvas/UI/Confirms/Accept");
@@ -299,13 +322,16 @@ public class JobTests : Game
     [Fact]
     public void SaveAndLoad_QuittingWritesEverySystemAndTheNextStartRestoresIt()
     {
-        Open("ShopPanel");
-        Open("UpgradePanel");
-        Open("DailyRewardPanel");
         Gold(1000);
-        Run("click " + Shop(1), "click " + Upgrade(1), "tap StageBoss", "click Canvas/UI/DailyRewardPanel/ClaimButton",
-            "slide Canvas/UI/SettingsPanel/EffectsSlider 0.2", "call Managers AdManager.WatchAd Boost",
-            "click Canvas/UI/Confirms/Accept", "call Managers Settings.ChangeGraphicsLevel -2");
+        Open("Shop");
+        Run("click " + Shop(1));
+        Open("Upgrades");
+        Run("click " + Upgrade(1), "tap StageBoss");
+        Open("Daily");
+        Run("click Canvas/UI/DailyRewardPanel/ClaimButton", "slide Canvas/UI/SettingsPanel/EffectsSlider 0.2",
+            "click Canvas/UI/Menu/Boost", "click Canvas/UI/Confirms/Accept");
+        Open("Settings");
+        Run("click Canvas/UI/SettingsPanel/GraphicsDown", "click Canvas/UI/SettingsPanel/GraphicsDown");
         float gold = Currency.gold, health = Boss.curHealth;
         Run("quit");
         Assert.Equal(12, Directory.GetFiles(save).Length);
@@ -314,6 +340,8 @@ public class JobTests : Game
         Assert.Equal(gold, Currency.gold);
         Assert.Equal(health, Boss.curHealth, 0);
         Assert.Equal("30", Text(Shop(1) + "/Price"));
+        Assert.Equal(Color.green, Get<Text>(Shop(1) + "/Price").color);
+        Assert.True(Find("Canvas/UI/Menu/Shop/Notification").activeSelf);
         Assert.Equal("1 / 1000", Text(Upgrade(1) + "/Quantity"));
         Assert.Equal(2, Player.ClickDmg);
         Assert.Equal(1, Player.totalClicks);
@@ -329,15 +357,18 @@ public class JobTests : Game
     [Fact]
     public void Stats_ShowUpgradesAndLifetimeTotals()
     {
-        Open("ShopPanel");
-        Gold(25);
+        Open("Shop");
+        Gold(20025);
         Run("click " + Shop(1), "tap StageBoss");
+        Open("Upgrades");
+        Run("click " + Upgrade(9));
+        Open("Stats");
         string stats = Text("Canvas/UI/StatsPanel/StatsText");
         Assert.Contains("Click Damage: 1\n", stats);
-        Assert.Contains("Total Gold: 25\n", stats);
+        Assert.Contains("Total Gold: 20.02K\n", stats);
         Assert.Contains("Total Clicks: 1\n", stats);
         Assert.Contains("Highest Dps: 1\n", stats);
-        Assert.Contains("Monster slots: 10\n", stats);
+        Assert.Contains("Monster slots: 11\n", stats);
     }
 
     [Fact]

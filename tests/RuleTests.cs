@@ -42,12 +42,12 @@ public class RuleTests : Game
     [Fact]
     public void Prices_GrowPerPurchaseAndEachBuyChargesTheShownPrice()
     {
-        Open("ShopPanel");
-        Open("UpgradePanel");
+        Open("Shop");
         Gold(1e6f);
         for (int i = 0; i < 3; i++)
             Run("click " + Shop(1));
         Assert.Equal("43", Text(Shop(1) + "/Price"));
+        Open("Upgrades");
         Run("click " + Upgrade(5));
         for (int i = 0; i < 3; i++)
             Run("click " + Upgrade(6));
@@ -58,7 +58,7 @@ public class RuleTests : Game
     [Fact]
     public void Upgrades_LockedRowsRefuseAndMaxedRowsStop()
     {
-        Open("UpgradePanel");
+        Open("Upgrades");
         Gold(20000);
         Run("click " + Upgrade(7));
         Assert.Equal(60, Player.crateTimer);
@@ -73,7 +73,7 @@ public class RuleTests : Game
     [Fact]
     public void Quests_OnlyTheActiveQuestProgressesAndRewardsArePaid()
     {
-        Open("ShopPanel");
+        Open("Shop");
         Gold(1000);
         Run("click " + Shop(1));
         Quest quest = Manager<Quest>();
@@ -87,7 +87,7 @@ public class RuleTests : Game
         Run("click Canvas/UI/Quest/ClaimButton");
         Assert.Equal(gold + 50, Currency.gold);
         Assert.Equal("Level 2 Monster", Text("Canvas/UI/Quest/Reward"));
-        Run("tap Mobs/mob1", "call Player SelectUnit.SellMob", "click Canvas/UI/Quest/ClaimButton");
+        Run("tap Mobs/mob1", "click Canvas/UI/Tooltip/SellButton", "click Canvas/UI/Quest/ClaimButton");
         Assert.Contains("mob2", Field());
         Assert.Equal("Strong Click", Text("Canvas/UI/Quest/Title"));
     }
@@ -113,7 +113,7 @@ public class RuleTests : Game
 
         IO.Save(new DailyRewardsData { rewardNum_data = 19, lastDate_data = DateTime.Now.AddDays(-2) }, "reward_data.bin");
         Restart();
-        Open("DailyRewardPanel");
+        Open("Daily");
         Run("click Canvas/UI/DailyRewardPanel/ClaimButton");
         Assert.Equal(25000, Currency.gold);
         Run("quit");
@@ -127,10 +127,12 @@ public class RuleTests : Game
     {
         Player.power = 15;
         Player.totalDamage = 4e6f;
-        Run("call Managers PrestigeManager.ConfirmPrestige", "click Canvas/UI/Confirms/Decline");
+        Open("Prestige");
+        Run("click Canvas/UI/PrestigePanel/PrestigeButton", "click Canvas/UI/Confirms/Decline");
         Assert.False(Find("Canvas/UI/Confirms").activeSelf);
         Assert.Equal(15, Player.power);
-        Run("call Managers PrestigeManager.ConfirmPrestige", "click Canvas/UI/Confirms/Accept");
+        Open("Prestige");
+        Run("click Canvas/UI/PrestigePanel/PrestigeButton", "click Canvas/UI/Confirms/Accept");
         Assert.Equal(20, Player.power);
         Assert.Equal(1, Player.totalPrestiges);
     }
@@ -152,6 +154,17 @@ public class RuleTests : Game
         Restart();
         Run("wait 0.1");
         Assert.Equal("Time away: 04:00:00", Text("Canvas/UI/OfflinePanel/TimeText"));
+        Run("click Canvas/UI/OfflinePanel/CloseButton");
+        Assert.False(Find("Canvas/UI/OfflinePanel").activeSelf);
+
+        // A boost longer than the cap runs out over the whole time away.
+        bm = Manager<BoostManager>();
+        bm.SetDamageBoostTime(5 * 3600);
+        Run("quit");
+        IO.Save(new OfflineData { quitTime_data = DateTime.Now.AddHours(-10) }, "offline_data.bin");
+        Restart();
+        Run("wait 0.1");
+        Assert.Equal("00:00:00", Text("Canvas/UI/Header/BoostTime"));
     }
 
     [Fact]
@@ -182,7 +195,7 @@ public class RuleTests : Game
         Assert.DoesNotContain("Crate", Field());
         Assert.NotEqual(Color.white, Get<Image>("Canvas/UI/Header/CrateBar").color);
 
-        Run("tap Mobs/mob1", "call Player SelectUnit.SellMob", "wait 0.1");
+        Run("tap Mobs/mob1", "click Canvas/UI/Tooltip/SellButton", "wait 0.1");
         Assert.Contains("Crate", Field());
         Assert.Equal(10, Field().Length);
     }
