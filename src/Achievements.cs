@@ -81,7 +81,7 @@ public class Achievements : MonoBehaviour
         CreateAchievements(55, 55, 51, "Evolution V", "Merge monsters 250 times!", 250);
         CreateAchievements(56, 56, 51, "Evolution VI", "Merge monsters 500 times!", 500);
         CreateAchievements(57, 57, 51, "Evolution VII", "Merge monsters 1K times!", 1000);
-        CreateAchievements(58, 58, 51, "Evolution VIII", "Merge monsters 2.5K times!", 25000);
+        CreateAchievements(58, 58, 51, "Evolution VIII", "Merge monsters 2.5K times!", 2500);
         CreateAchievements(59, 59, 51, "Evolution IX", "Merge monsters 50K times!", 50000);
         CreateAchievements(60, 60, 51, "Evolution X", "Merge monsters 100K times!", 100000);
         CreateAchievements(61, 61, -1, "Raining Gold I", "Loot gold coins 10 times!", 10);
@@ -91,7 +91,7 @@ public class Achievements : MonoBehaviour
         CreateAchievements(65, 65, 61, "Raining Gold V", "Loot gold coins 250 times!", 250);
         CreateAchievements(66, 66, 61, "Raining Gold VI", "Loot gold coins 500 times!", 500);
         CreateAchievements(67, 67, 61, "Raining Gold VII", "Loot gold coins 1K times!", 1000);
-        CreateAchievements(68, 68, 61, "Raining Gold VIII", "Loot gold coins 2.5K times!", 25000);
+        CreateAchievements(68, 68, 61, "Raining Gold VIII", "Loot gold coins 2.5K times!", 2500);
         CreateAchievements(69, 69, 61, "Raining Gold IX", "Loot gold coins 50K times!", 50000);
         CreateAchievements(70, 70, 61, "Raining Gold X", "Loot gold coins 100K times!", 100000);
         CreateAchievements(71, 71, -1, "You Got Mail I", "Open monster crates 10 times!", 10);
@@ -101,7 +101,7 @@ public class Achievements : MonoBehaviour
         CreateAchievements(75, 75, 71, "You Got Mail V", "Open monster crates 250 times!", 250);
         CreateAchievements(76, 76, 71, "You Got Mail VI", "Open monster crates 500 times!", 500);
         CreateAchievements(77, 77, 71, "You Got Mail VII", "Open monster crates 1K times!", 1000);
-        CreateAchievements(78, 78, 71, "You Got Mail VIII", "Open monster crates 2.5K times!", 25000);
+        CreateAchievements(78, 78, 71, "You Got Mail VIII", "Open monster crates 2.5K times!", 2500);
         CreateAchievements(79, 79, 71, "You Got Mail IX", "Open monster crates 50K times!", 50000);
         CreateAchievements(80, 80, 71, "You Got Mail X", "Open monster crates 100K times!", 100000);
         CreateAchievements(81, 81, -1, "Tinker I", "Buy 10 upgrades!", 10);
@@ -268,11 +268,13 @@ public class Achievements : MonoBehaviour
         
         // Only the current tier grows. With Clicker II carried to 100, one click makes it 101.
         achievements[index].progress += amt;
+        float excess = 0;
 
         if (achievements[index].progress >= achievements[index].goal)
         {
             // Clamped to the goal, so 99 + 5 on a goal of 100 stores 100. The next tier then
-            // inherits 100 through NextAchievement.
+            // inherits 100 through NextAchievement, and the 4 over the goal are added to it below.
+            excess = achievements[index].progress - achievements[index].goal;
             achievements[index].progress = achievements[index].goal;
             achievements[index].earned = true;
             achievements[index].date = DateTime.Now;
@@ -283,6 +285,8 @@ public class Achievements : MonoBehaviour
 
         // SetProgress moves the display to the next tier when this one was just earned.
         achiObjects[achiObjIndex].SetProgress();
+        if (excess > 0)
+            GetAchievementProgress(_uid, excess);
     }
 
     void AchievementNotification(Achievement achi)

@@ -67,7 +67,7 @@ public class AdManager : MonoBehaviour
         options.finishCallback = HandleShowResult;
 
         ShowAdPlacementContent ad = Monetization.GetPlacementContent(placementId) as ShowAdPlacementContent;
-        ad.Show(options);
+        ad?.Show(options);
     }
 
     void HandleShowResult(ShowResult result)

@@ -51,6 +51,7 @@ public class Click : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             clicked = Time.time;
+            clickedMonster = false;
             TheRay();
         }
         else if (Input.GetMouseButton(0) && pd.holdToClick)

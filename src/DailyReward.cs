@@ -165,6 +165,7 @@ public class DailyReward : MonoBehaviour
     public void ToggleDailyReward(bool show)
     {
         menu.ClosePanel();       
+        RewardCheck();
         dailyRewardPanel.SetActive(show);
         if (show)
             timerText.text = "Next Reward: " + Timer();        

@@ -22,10 +22,9 @@ public class Drag : MonoBehaviour
 
     void Update()
     {
-        // The && binds before ||, so an active drag keeps running over UI with the mouse but not
-        // with a touch.
-        if (targetMob == null && EventSystem.current.IsPointerOverGameObject() 
-            || (Input.touchCount > 0 && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)))
+        // An active drag keeps running over UI, with the mouse and with a touch.
+        if (targetMob == null && (EventSystem.current.IsPointerOverGameObject() 
+            || (Input.touchCount > 0 && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))))
             return;
         
         if (Input.GetMouseButton(0))

@@ -34,7 +34,7 @@ public class PrestigeManager : MonoBehaviour
     public void UpdatePrestige()
     {
         float newPow = CalculatePower();
-        prestigeInfoText.text = "<color=orange>Current Power: " + NumberFormat.FormatNumber(pd.power) + "%" + "\n New Power: " + NumberFormat.FormatNumber(newPow) + "%</color>";
+        prestigeInfoText.text = "<color=orange>Current Power: " + NumberFormat.FormatNumber(pd.power) + "%" + "\n New Power: " + NumberFormat.FormatNumber(pd.power + newPow) + "%</color>";
 
         // The notification is only turned on here, never off.
         if (newPow >= pd.power && newPow >= minPower)

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -96,6 +97,19 @@ public class JobTests : Game
 
         Run("drag Mobs/mob1 3 -1");
         Assert.True(Vector3.Distance(new Vector3(3, 0, -1), Find("Mobs/mob1").transform.position) < 0.1f);
+        Assert.False(Get<Movement>("Mobs/mob1").isDragged);
+
+        // A finger lifted over the UI ends its drag too.
+        Input.touchCount = 1;
+        Input.mousePosition = Camera.main.WorldToScreenPoint(Find("Mobs/mob1").transform.position);
+        Input.SetMouseButton(true);
+        Engine.Step(Commands.Frame);
+        Assert.True(Get<Movement>("Mobs/mob1").isDragged);
+        EventSystem.pointerOverUI = true;
+        Input.SetMouseButton(false);
+        Engine.Step(Commands.Frame);
+        EventSystem.pointerOverUI = false;
+        Input.touchCount = 0;
         Assert.False(Get<Movement>("Mobs/mob1").isDragged);
     }
 

@@ -14,8 +14,8 @@ namespace UnityEngine
         public int fingerId;
     }
 
-    /// <summary>The start sets the mouse and keys; "down" and "up" hold for the one frame in which the
-    /// state changed.</summary>
+    /// <summary>The start sets the mouse and keys, and a test may set touchCount; "down" and "up" hold
+    /// for the one frame in which the state changed.</summary>
     public static class Input
     {
         static bool mouse, lastMouse;
@@ -23,7 +23,7 @@ namespace UnityEngine
         static HashSet<KeyCode> lastKeys = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; set; }
-        public static int touchCount => 0;
+        public static int touchCount { get; set; }
 
         public static void SetMouseButton(bool held) => mouse = held;
 
