@@ -71,7 +71,7 @@ public class ShopManager : MonoBehaviour {
 			// The sprite is looked up by list index i, not by monster id.
 			Sprite sprite = spriteManager.GetSprite(i, IconType.Monster);
 
-			GameObject go = Instantiate(shopItemPrefab, shopTab) as GameObject;
+			GameObject go = Instantiate(shopItemPrefab, shopTab);
 			go.GetComponent<ShopItemObject>().Setup(shopItems[i].id, type.mobName, type.description, price, sprite, ShopType.shopType.Monster, null);
             shopObjects.Add(go.GetComponent<ShopItemObject>());
 		}

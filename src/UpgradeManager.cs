@@ -102,7 +102,7 @@ public class UpgradeManager : MonoBehaviour {
 
     void SpawnShopUpgradeItem(int _id, string _name, string _desc, float _price, Upgrade _upgrade){
         Sprite sprite = spriteManager.GetSprite(_id, IconType.Upgrade);
-        GameObject go = Instantiate(upgradeShopItem, shopParent) as GameObject;
+        GameObject go = Instantiate(upgradeShopItem, shopParent);
         go.GetComponent<ShopItemObject>().Setup(_id, _name, _desc, _price, sprite, ShopType.shopType.Upgrade, _upgrade);
         shopObjects.Add(go.GetComponent<ShopItemObject>());
     }
