@@ -263,8 +263,7 @@ public class Boss : MonoBehaviour
 
     private void FloatingDamageText(float amt, bool crit)
     {
-        GameObject temp = pool.RequestGameObject("FloatingDamageText");
-        temp.GetComponent<FloatingText>().Setup(amt, crit);
+        pool.RequestGameObject("FloatingDamageText").GetComponent<FloatingText>().Setup(amt, crit);
     }
 
     public void Save_Boss()

@@ -106,14 +106,13 @@ public class DailyReward : MonoBehaviour
     void RewardCheck()
     {        
         DateTime now = DateTime.Now;
-        DateTime claimDate = lastDate;
-        TimeSpan ts = now.Subtract(claimDate);
+        TimeSpan ts = now.Subtract(lastDate);
 
         // Starts disabled and is only enabled when a claim is due.
         ToggleButton(false);
 
         // If the clock is earlier than the last claim, the claim stays locked.
-        if (now < claimDate)
+        if (now < lastDate)
             return;
         
         // Days counts whole days only, so 23 hours after a claim is still locked.
@@ -153,8 +152,7 @@ public class DailyReward : MonoBehaviour
     string Timer()
     {        
         DateTime now = DateTime.Now;
-        DateTime claimDate = lastDate;
-        TimeSpan ts = now.Subtract(claimDate);
+        TimeSpan ts = now.Subtract(lastDate);
         // Seconds left in the 24-hour wait: 20 hours after a claim leaves 14400 seconds.
         timeReward = 86400 - (float)ts.TotalSeconds;        
         if (timeReward > 0)

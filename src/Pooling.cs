@@ -52,9 +52,7 @@ public class Pooling : MonoBehaviour
             GameObject _parent = new GameObject(_name);
             _parent.transform.SetParent(poolParent);
         }
-        List<GameObject> objects = new List<GameObject>();
-
-        pool.poolObjects = objects;
+        pool.poolObjects = new List<GameObject>();
         allPools.Add(pool);
     }
 

@@ -28,8 +28,6 @@ public class WorldToScreenPoint : MonoBehaviour{
     /// <param name="_pos"> World position to convert.</param>
     /// <returns>Position on the canvas.</returns>
     public Vector3 GetScreenPosition(Vector3 _pos){
-        Vector3 ProportionalPosition;
-
         float width = canvas.sizeDelta.x;
         float height = canvas.sizeDelta.y;
 
@@ -40,8 +38,6 @@ public class WorldToScreenPoint : MonoBehaviour{
 
         // Shifts the origin to the canvas centre. On a 1080 wide canvas, x = 0.75 gives 810 - 540
         // = 270.
-        ProportionalPosition = new Vector3(width * x - width / 2, y * height - height / 2);
-
-        return ProportionalPosition;
+        return new Vector3(width * x - width / 2, y * height - height / 2);
     }
 }
