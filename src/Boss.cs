@@ -228,9 +228,9 @@ public class Boss : MonoBehaviour
         double damage = amt;
         while (damage > 0)
         {
-            float temp = curHealth;
+            float health = curHealth;
             TakeDamage((float)damage,false,false);
-            damage -= temp;
+            damage -= health;
         }
         offline.UpdateUI();
     }
@@ -276,12 +276,12 @@ public class Boss : MonoBehaviour
         bd.bossModel_data = bossModel;
         // Colour is stored as four ints in r, g, b, a order; Load_Boss reads them back in the same
         // order.
-        int[] temp = new int[4];
-        temp[0] = col.r;
-        temp[1] = col.g;
-        temp[2] = col.b;
-        temp[3] = col.a;
-        bd.color_data = temp;
+        int[] color = new int[4];
+        color[0] = col.r;
+        color[1] = col.g;
+        color[2] = col.b;
+        color[3] = col.a;
+        bd.color_data = color;
 
         IO.Save(bd, "boss_data.bin");
     }

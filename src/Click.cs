@@ -76,7 +76,7 @@ public class Click : MonoBehaviour
 
     private void AttackBoss()
     {
-        bool temp = false;
+        bool crit = false;
         // Int overload gives 0 to 99, so CritChance is effectively a percentage.
         float randomChance = Random.Range(0, 100);
         // The boost is applied before the power multiplier and crit.
@@ -84,12 +84,12 @@ public class Click : MonoBehaviour
         if (randomChance < pd.CritChance)
         {
             dmg *= pd.CritMulti;
-            temp = true;            
+            crit = true;            
         }
         
         pd.totalClicks++;
         
-        boss.TakeDamage(dmg, temp, true);
+        boss.TakeDamage(dmg, crit, true);
         quest.UpdateQuest(QuestType.ClickBoss, 1, 0);
         quest.UpdateQuest(QuestType.ClickMonster, 1, 0);
         achievements.GetAchievementProgress(AchievementType.ClickBoss, 1);

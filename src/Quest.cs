@@ -67,19 +67,19 @@ public class Quest : MonoBehaviour
 
     void CreateQuest(int _id, int _uid, string _name, string _desc, float _goal, RewardType _rewardType, int _rewardAmount)
     {
-        Quests _quest = new Quests();
+        Quests quest = new Quests();
 
-        _quest.uid = _uid;
-        _quest.id = _id;
-        _quest.questName = _name;
-        _quest.desc = _desc;
-        _quest.progress = 0;
-        _quest.goal = _goal;
-        _quest.rewardType = _rewardType;
-        _quest.rewardAmount = _rewardAmount;
-        _quest.completed = false;
+        quest.uid = _uid;
+        quest.id = _id;
+        quest.questName = _name;
+        quest.desc = _desc;
+        quest.progress = 0;
+        quest.goal = _goal;
+        quest.rewardType = _rewardType;
+        quest.rewardAmount = _rewardAmount;
+        quest.completed = false;
 
-        allQuests.Add(_quest);
+        allQuests.Add(quest);
     }
 
     /// <summary>

@@ -168,10 +168,9 @@ public class Settings : MonoBehaviour {
         confirm.buttonAccept.onClick.AddListener(QuitGame);
     }
 
-    public void ChangeGraphicsLevel(int id){
-        // id is a step such as +1 or -1; the clamp keeps the index inside the six entries of
-        // graphics.
-        graphicsLevel += id;
+    public void ChangeGraphicsLevel(int step){
+        // step is +1 or -1; the clamp keeps the index inside the six entries of graphics.
+        graphicsLevel += step;
         graphicsLevel = Mathf.Clamp(graphicsLevel, 0, 5);
         SetGraphicsLevel();
     }
