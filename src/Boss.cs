@@ -94,7 +94,7 @@ public class Boss : MonoBehaviour
         maxHealth = baseHealth * Mathf.Pow(1.9f, exponent);
         maxHealth = Mathf.Floor(maxHealth);
         // The last stage of each level has doubled health.
-        if (curStage == 10)
+        if (curStage == maxStage)
             maxHealth *= 2;
         curHealth = maxHealth;
         
@@ -239,7 +239,7 @@ public class Boss : MonoBehaviour
     {
         // Counts stages cleared before this one: level 1 stage 1 gives mul 1, level 2 stage 3
         // gives mul 13.
-        int mul = (curLevel * 10 + curStage) - 10;
+        int mul = (curLevel * maxStage + curStage) - maxStage;
         return baseGold * mul;
     }
 

@@ -158,7 +158,7 @@ public class Quest : MonoBehaviour
         }
         else if (activeQuestUID == 5)
             mm.CountMobs(true);
-        else if (activeQuestUID == 10)
+        else if (activeQuestUID == QuestType.HoldGold)
             allQuests[_id].progress = Mathf.Clamp(Currency.gold, 0, allQuests[_id].goal);
         else if (activeQuestUID == 11)
             mm.CalculateDps();
