@@ -163,8 +163,7 @@ public class Settings : MonoBehaviour {
 
     public void ConfirmQuitGame(){
         confirm.Setup("Do you really want to quit the game?");
-        // Adds a listener on every call; this relies on Confirms.Setup to clear earlier listeners,
-        // or QuitGame stacks up.
+        // Adds a listener on every call; Confirms.CancelConfirm clears them when the dialog closes.
         confirm.buttonAccept.onClick.AddListener(QuitGame);
     }
 
